@@ -54,7 +54,7 @@ public static class Program
                 Find("Btn_PenColor/Scrollbar").GetComponent<Scrollbar>().value = float.Parse(words[1]);
                 break;
             case "wait":
-                for (int i = (int)Math.Round(float.Parse(words[1]) / Time.deltaTime); i > 0; i--) Touch();
+                for (float end = Time.time + float.Parse(words[1]); Time.time < end - 0.001f;) Touch();
                 break;
             case "dump":
                 EngineHost.Roots.ToList().ForEach(root => Dump(root.transform, ""));

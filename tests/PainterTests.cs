@@ -12,6 +12,9 @@ public class PainterTests : SceneTest
         Assert.Equal(main.aspect, painter._currentCamera.aspect);
         Assert.Equal(main.aspect, painter._lastCamera.aspect);
         Assert.Equal(State.stop, GameState.state);
+        Assert.Equal(GameInfo.CurrentPageOffset, Current.page.transform.position);
+        Assert.Equal(GameInfo.CurrentPageOffset, painter._currentCamera.transform.position);
+        Assert.Equal(GameInfo.LastPageOffset, painter._lastCamera.transform.position);
         Assert.Equal(0.2f, painter.penColor.scrollbar.value);
         Assert.Equal(Mathf.Lerp(painter.penColor.minWidth, painter.penColor.maxWidth, 0.2f), painter.line_width);
         Assert.Contains("这是第一次打开APP", log.ToString());
