@@ -61,9 +61,9 @@ public static class Scene
         open.painter = painter;
         open.content = Child(winOpen, "Content").transform;
         open.item = new GameObject("Item");
-        Button(open.item, () => { });
+        open.item.AddComponent<Button>();
         open.item.AddComponent<RawImage>();
-        Button(Child(open.item, "Btn_Delete"), () => { });
+        Child(open.item, "Btn_Delete").AddComponent<Button>();
         Resources.Add("UI/Item", open.item);
         Button(Child(winOpen, "Btn_Close"), () => winOpen.SetActive(false));
 

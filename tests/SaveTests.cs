@@ -15,6 +15,8 @@ public class SaveTests : SceneTest
 
     private Transform Items => painter.Win_open.transform.Find("Content");
 
+    private IEnumerable<string> ItemNames => Enumerable.Range(0, Items.childCount).Select(i => Items.GetChild(i).gameObject.name);
+
     private void DrawTwoPages()
     {
         Stroke(100, 100, 200, 200, 300, 300, 400, 400);
@@ -67,9 +69,8 @@ public class SaveTests : SceneTest
         string save = Save();
         Run("click Btn_Open", "click Btn_Open");
         Assert.True(painter.Win_open.activeSelf);
+        Assert.Equal(new[] { save }, ItemNames);
         GameObject item = Items.GetChild(0).gameObject;
-        Assert.Equal(1, Items.childCount);
-        Assert.Equal(save, item.name);
         Assert.Equal(Path.ChangeExtension(save, ".png"), item.GetComponent<RawImage>().texture.name);
         Assert.Equal(Screen.height, item.GetComponent<RawImage>().texture.height);
     }
@@ -96,9 +97,9 @@ public class SaveTests : SceneTest
         Run("click Btn_Open", $"click {first}/Btn_Delete");
         Assert.False(File.Exists(Path.Combine(dataPath, first)));
         Assert.False(File.Exists(Path.Combine(dataPath, Path.ChangeExtension(first, ".png"))));
-        Assert.Equal(new[] { second }, Enumerable.Range(0, Items.childCount).Select(i => Items.GetChild(i).gameObject.name));
+        Assert.Equal(new[] { second }, ItemNames);
         Run("click Btn_Open");
-        Assert.Equal(new[] { second }, Enumerable.Range(0, Items.childCount).Select(i => Items.GetChild(i).gameObject.name));
+        Assert.Equal(new[] { second }, ItemNames);
     }
 
     [Fact]

@@ -13,7 +13,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return ((GameObject)original).Copy(null, original.name + "(Clone)");
+            return Instantiate(original, null, false);
         }
 
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
