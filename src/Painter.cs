@@ -1104,8 +1104,7 @@ public class Painter : MonoBehaviour
         for (int i = 0; i < PageList.Count; i++)
         {
             ShowPurePage(i);
-            // The name comes from the clock to the second. Two pages captured within the same
-            // second share a file name.
+            // The name comes from the clock to the millisecond.
             In_filename = FileName() + ".png";
             string inputFn = Application.persistentDataPath + "/" + In_filename;
             ScreenCapture.CaptureScreenshot(In_filename);
@@ -1185,7 +1184,11 @@ public class Painter : MonoBehaviour
         uimanager.CloseAllWindow();
 
         play_flag = false; 
-        erase_flag = false;
+        CancelInvoke("UpdateFrame");
+        if (erase_flag)
+        {
+            OnBtnEraseClick();
+        }
 
         line_color = line_color_saved;
         Text_PageNum.gameObject.SetActive(true);
@@ -1222,13 +1225,12 @@ public class Painter : MonoBehaviour
     }
 
     /// <summary>
-    /// The time parts are joined without zero padding. For example, hour 9, minute 5, second 7
-    /// gives "957".
+    /// The clock is read once and zero padded down to the millisecond, so two saves made a frame
+    /// apart get different names.
     /// </summary>
     string FileName()
     {
-        return "Save" + System.DateTime.Now.Year + System.DateTime.Now.Month +
-            System.DateTime.Now.Day + System.DateTime.Now.Hour + System.DateTime.Now.Minute + System.DateTime.Now.Second;
+        return "Save" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff");
     }
 
     public void DeleteSaveFile(string filename)
@@ -1283,7 +1285,7 @@ public class Painter : MonoBehaviour
         BinaryFormatter bf = new BinaryFormatter();
         fileInfo = new FileInfo();
         fileInfo.fileName = FileName() + ".save";
-        fileInfo.picName = FileName() + ".png";
+        fileInfo.picName = Path.ChangeExtension(fileInfo.fileName, ".png");
         fileInfo.mainVersion = GameInfo._mainVersion;
         fileInfo.subVersion = GameInfo._subVersion;
         fileInfo.releaseNum = GameInfo._releaseNum;
@@ -1295,11 +1297,8 @@ public class Painter : MonoBehaviour
         {
             File.Delete(Application.persistentDataPath + "/" + fileInfo.picName);
         }
-        else
-        {
-            uiCanHideContainer.SetActive(false);
-            ScreenCapture.CaptureScreenshot(fileInfo.picName);
-        }
+        uiCanHideContainer.SetActive(false);
+        ScreenCapture.CaptureScreenshot(fileInfo.picName);
 
         // 如果原来有存储表，就将新的存储文件添加到列表
         if (File.Exists(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName()))

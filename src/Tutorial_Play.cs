@@ -16,6 +16,7 @@ public class Tutorial_Play : MonoBehaviour
     {
         tutorialPage = new GameObject();
         lines = new List<GameObject>();
+        i = 0;
 
         GameObject line = (GameObject)Instantiate(Resources.Load(linename1));
         line.transform.parent = tutorialPage.transform;

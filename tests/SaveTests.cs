@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,11 +24,10 @@ public class SaveTests : SceneTest
         Stroke(900, 900, 800, 800, 700, 700, 600, 600, 500, 500);
     }
 
-    /// <summary>Saves and runs the frame that sees the thumbnail. A save is named by the second, so a second one waits.</summary>
+    /// <summary>Saves and runs the frame that sees the thumbnail.</summary>
     private string Save()
     {
         string[] before = Directory.GetFiles(dataPath, "*.save");
-        if (before.Length > 0) Thread.Sleep(1000);
         Run("click Btn_Save", "up");
         return Path.GetFileName(Directory.GetFiles(dataPath, "*.save").Except(before).Single());
     }
@@ -55,8 +53,11 @@ public class SaveTests : SceneTest
         Assert.Empty(Current.lines);
         Assert.Equal(LocalizationManager.GetInstance.GetValue("saved"), painter.uimanager.toast.text);
         Assert.True(painter.uiCanHideContainer.activeSelf);
+        // A second save in the same second keeps the first one and gets its own thumbnail.
         Save();
         Assert.Equal(2, Directory.GetFiles(dataPath, "Save*.save").Length);
+        Assert.Equal(2, Directory.GetFiles(dataPath, "Save*.png").Length);
+        Assert.Equal(State.stop, GameState.state);
         Assert.Single(Regex.Matches(log.ToString(), "Interstitial ad shown"));
     }
 
