@@ -99,7 +99,7 @@ public class Painter : MonoBehaviour
     private bool cpy_flag;  // 批量复制标志
     public bool erase_flag;  // 是否为橡皮标志
     private bool rec_flag;  // 录制标志
-    private bool draw_falg;  // 绘画标志
+    private bool draw_flag;  // 绘画标志
     private int idx_update;  // 帧计数器
     private int p;
     private int cur_p;  // 当前页数
@@ -419,7 +419,7 @@ public class Painter : MonoBehaviour
         {
             if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
             {
-                draw_falg = false;
+                draw_flag = false;
             }
             else
             {
@@ -469,9 +469,9 @@ public class Painter : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/" + fileInfo.picName))
         {
             uiCanHideContainer.SetActive(true);
-            ResetScence();
-            string sucessmsg = LocalizationManager.GetInstance.GetValue("saved");
-            uimanager.ShowMsg(sucessmsg);
+            ResetScene();
+            string successMsg = LocalizationManager.GetInstance.GetValue("saved");
+            uimanager.ShowMsg(successMsg);
             // The advert is shown at most once per run, and only after it has finished loading.
             if (!isAdShowed && interstitial.IsLoaded()) {
                 isAdShowed = true;
@@ -1179,7 +1179,7 @@ public class Painter : MonoBehaviour
         return save;
     }
 
-    void ResetScence() {
+    void ResetScene() {
         ClearAllPages();
         uimanager.CloseAllWindow();
 
