@@ -773,7 +773,7 @@ public class Painter : MonoBehaviour
     /// </summary>
     public void OnBtnEraseClick()
     {
-        Test3();
+        LogCameraAspects();
         if (!play_flag)
         {
             Debug.Log("擦除");
@@ -1489,7 +1489,7 @@ public class Painter : MonoBehaviour
     {
         myPlugin.instance.Call("ScreenShotPng");
     }
-    private void Test3()
+    private void LogCameraAspects()
     {
 
         Debug.Log(_mainCamera.aspect);
