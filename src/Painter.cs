@@ -1098,16 +1098,15 @@ public class Painter : MonoBehaviour
             yield return 0;
         }
         string outputFn = FileName() + ".gif";
-        string In_filename = FileName() + ".png";
 
         myPlugin.instance.Call<int>("GifStart", outputFn, interval);
         for (int i = 0; i < PageList.Count; i++)
         {
             ShowPurePage(i);
             // The name comes from the clock to the millisecond.
-            In_filename = FileName() + ".png";
-            string inputFn = Application.persistentDataPath + "/" + In_filename;
-            ScreenCapture.CaptureScreenshot(In_filename);
+            string inputName = FileName() + ".png";
+            string inputFn = Application.persistentDataPath + "/" + inputName;
+            ScreenCapture.CaptureScreenshot(inputName);
 
             while (!File.Exists(inputFn))
             {
@@ -1303,25 +1302,23 @@ public class Painter : MonoBehaviour
         // 如果原来有存储表，就将新的存储文件添加到列表
         if (File.Exists(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName()))
         {
-            BinaryFormatter bf2 = new BinaryFormatter();
-            bf2.Binder = new SaveFileBinder();
-            FileStream file2 = File.Open(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName(), FileMode.Open);
-            SaveFile saveFile = (SaveFile)bf2.Deserialize(file2);
-            file2.Close();
+            bf.Binder = new SaveFileBinder();
+            file = File.Open(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName(), FileMode.Open);
+            SaveFile saveFile = (SaveFile)bf.Deserialize(file);
+            file.Close();
             saveFile.fileList.Add(fileInfo);
             file = File.Create(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName());
-            bf2.Serialize(file, saveFile);
+            bf.Serialize(file, saveFile);
             file.Close();
         }
         // 如果原来没有存储表，就重新创建一个存储表
         else
         {
             SaveFile list = new SaveFile();
-            BinaryFormatter bf3 = new BinaryFormatter();
-            FileStream file3 = File.Create(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName());
+            file = File.Create(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName());
             list.fileList.Add(fileInfo);
-            bf3.Serialize(file3, list);
-            file3.Close();
+            bf.Serialize(file, list);
+            file.Close();
         }
 
         // GameSave polls each frame until the thumbnail file appears, then resets the scene and
@@ -1398,11 +1395,11 @@ public class Painter : MonoBehaviour
 
         if (File.Exists(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName()))
         {
-            BinaryFormatter bf2 = new BinaryFormatter();
-            bf2.Binder = new SaveFileBinder();
-            FileStream file2 = File.Open(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName(), FileMode.Open);
-            SaveFile saveFile = (SaveFile)bf2.Deserialize(file2);
-            file2.Close();
+            BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SaveFileBinder();
+            FileStream file = File.Open(Application.persistentDataPath + "/" + GameInfo.GetLatestSaveFileListFileName(), FileMode.Open);
+            SaveFile saveFile = (SaveFile)bf.Deserialize(file);
+            file.Close();
 
             WinOpen winOpen = Win_open.GetComponent<WinOpen>();
             winOpen.ClearItem();
