@@ -8,15 +8,15 @@ public class Tutorial_Play : MonoBehaviour
 
     private GameObject tutorialPage;
 
-    private int i; // Line Index
+    private int lineIndex;
     private List<GameObject> lines;    // Lines
-    private int index = 1; // Just for UI Animation
+    private int frameCount = 1; // Just for UI Animation
 
     private void OnEnable()
     {
         tutorialPage = new GameObject();
         lines = new List<GameObject>();
-        i = 0;
+        lineIndex = 0;
 
         GameObject line = (GameObject)Instantiate(Resources.Load(linename1));
         line.transform.parent = tutorialPage.transform;
@@ -36,14 +36,14 @@ public class Tutorial_Play : MonoBehaviour
 
     private void Update()
     {
-        // index starts at 1, so the first swap comes on the 20th Update, then every 20 after.
-        if (index % 20 == 0)
+        // frameCount starts at 1, so the first swap comes on the 20th Update, then every 20 after.
+        if (frameCount % 20 == 0)
         {
-            lines[i].SetActive(false);
-            // i only holds 0 or 1, so this shows the other frame.
-            lines[(i + 1) % 2].SetActive(true);
-            i = (i + 1) % 2;
+            lines[lineIndex].SetActive(false);
+            // lineIndex only holds 0 or 1, so this shows the other frame.
+            lines[(lineIndex + 1) % 2].SetActive(true);
+            lineIndex = (lineIndex + 1) % 2;
         }
-        index++;
+        frameCount++;
     }
 }
