@@ -633,11 +633,11 @@ public class Painter : MonoBehaviour
         ScalerAndMoveCam();
 
     }
-    #endregion;
+    #endregion
 
     void UseMouseMoveAndScaleCam()
     {
-        distance -= Input.GetAxis("Mouse ScrollWheel") * 1;
+        distance -= Input.GetAxis("Mouse ScrollWheel");
         cameraPosition = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
     }
 
@@ -1154,16 +1154,16 @@ public class Painter : MonoBehaviour
             {
                 LineRenderer lr = PageList[i].lines[j].GetComponent<LineRenderer>();
                 Line tempLine = new Line();
-                Vector3[] t_pos = new Vector3[lr.positionCount];
-                lr.GetPositions(t_pos);
+                Vector3[] positions = new Vector3[lr.positionCount];
+                lr.GetPositions(positions);
                 tempLine.positions = new List<Vector3Serializer>();
-                for (int k = 0; k < t_pos.Length; k++)
+                for (int k = 0; k < positions.Length; k++)
                 {
-                    Vector3Serializer t_ps = new Vector3Serializer();
-                    t_ps.x = t_pos[k].x;
-                    t_ps.y = t_pos[k].y;
-                    t_ps.z = t_pos[k].z;
-                    tempLine.positions.Add(t_ps);
+                    Vector3Serializer point = new Vector3Serializer();
+                    point.x = positions[k].x;
+                    point.y = positions[k].y;
+                    point.z = positions[k].z;
+                    tempLine.positions.Add(point);
                 }
                 tempLine.startColor.Cl = lr.startColor;
                 tempLine.endColor.Cl = lr.endColor;
@@ -1349,12 +1349,12 @@ public class Painter : MonoBehaviour
                 currentPage = new PageObj();
                 for (int j = 0; j < save.pages[i].lines.Count; j++)
                 {
-                    Vector3[] t = new Vector3[save.pages[i].lines[j].positions.Count];
+                    Vector3[] positions = new Vector3[save.pages[i].lines[j].positions.Count];
                     for (int k = 0; k < save.pages[i].lines[j].positions.Count; k++)
                     {
-                        t[k].x = save.pages[i].lines[j].positions[k].x;
-                        t[k].y = save.pages[i].lines[j].positions[k].y;
-                        t[k].z = save.pages[i].lines[j].positions[k].z;
+                        positions[k].x = save.pages[i].lines[j].positions[k].x;
+                        positions[k].y = save.pages[i].lines[j].positions[k].y;
+                        positions[k].z = save.pages[i].lines[j].positions[k].z;
                     }
 
                     // Passing false keeps the saved world positions relative to the page instead
@@ -1362,8 +1362,8 @@ public class Painter : MonoBehaviour
                     var obj_init = (GameObject)Instantiate(Resources.Load("line"), currentPage.page.transform, false);
                     lineRenderer = obj_init.GetComponent<LineRenderer>();
 
-                    lineRenderer.positionCount = t.Length;
-                    lineRenderer.SetPositions(t);
+                    lineRenderer.positionCount = positions.Length;
+                    lineRenderer.SetPositions(positions);
                     lineRenderer.startWidth = save.pages[i].lines[j].startWidth;
                     lineRenderer.endWidth = save.pages[i].lines[j].endWidth;
 
